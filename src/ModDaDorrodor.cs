@@ -119,7 +119,7 @@ namespace ModDaDorrodor
             On.EntityStates.ClayBoss.Recover.OnEnter += (orig, self) =>
             {
                 // select lower lifed member (to cure)
-                CharacterBody chosen = Clays[0];
+                CharacterBody chosen = Clays.FirstOrDefault();
                 
                 foreach(var clayBody in Clays)
                 {
@@ -133,7 +133,7 @@ namespace ModDaDorrodor
                 }
 
                 // A 0.5 chance means roughly every other Recover plays the sound.
-                if (rand.NextDouble() < SUCC_prob)
+                if (chosen != null && rand.NextDouble() < SUCC_prob)
                     AkSoundEngine.PostEvent(SUCC, chosen.gameObject);
                 orig(self);
             };
@@ -148,9 +148,10 @@ namespace ModDaDorrodor
 
             On.RoR2.ShrineChanceBehavior.AddShrineStack += (orig, self, interactor) =>
             {
-                // The shrine's private success counter is read by reflection and compared with our
-                // own copy. If they are equal, no success happened since the previous stack, so it
-                // counts as a fail.
+                // The shrine's private success counter is read by reflection before and after the
+                // stack. If they are equal, the stack failed.
+                success_count = self.GetFieldValue<int>("successfulPurchaseCount");
+                orig(self, interactor);
                 int local_success_count = self.GetFieldValue<int>("successfulPurchaseCount");
 
                 if (local_success_count == success_count)
@@ -167,12 +168,10 @@ namespace ModDaDorrodor
                 }
                 else if (local_success_count != success_count)
                 {
-                    // This assumes the shrine counter grows by at most one between calls, so the
-                    // local copy stays in step.
+                    // A stack adds at most one success, so the local copy stays in step.
                     success_count++;
                     fail_count = 0;
                 }
-                orig(self, interactor);
             };
 
 

@@ -56,6 +56,8 @@ public class PluginTests
     [Fact]
     public void RecoverPostsOnTheWoundedClayAndNeverOnADeadOne()
     {
+        // No clay is tracked yet, and Recover must not throw.
+        new EntityStates.ClayBoss.Recover().OnEnter();
         var clays = new CharacterBody[3];
         for (int i = 0; i < 3; i++)
         {
@@ -85,14 +87,16 @@ public class PluginTests
     [Fact]
     public void ShrineChatsFromTheFifthCountedFailUntilASuccessIsCounted()
     {
-        var shrine = new ShrineChanceBehavior();
-        string chats = string.Concat("FFFFFFSFFFFFF".Select(roll =>
+        foreach (var shrine in new[] { new ShrineChanceBehavior(), new ShrineChanceBehavior() })
         {
-            shrine.failureChance = roll == 'S' ? 0 : 1;
-            string output = Capture(() => shrine.AddShrineStack(new Interactor()));
-            return output.Contains("[Chat:Artifact] Caralho, mermão") ? 'C' : '-';
-        }));
-        // A stack's roll is counted at the next stack.
-        Assert.Equal("----CCC-----C", chats);
+            string chats = string.Concat("SFFFFFFSFFFFFF".Select(roll =>
+            {
+                shrine.failureChance = roll == 'S' ? 0 : 1;
+                string output = Capture(() => shrine.AddShrineStack(new Interactor()));
+                return output.Contains("[Chat:Artifact] Caralho, mermão") ? 'C' : '-';
+            }));
+            // Each stack's own roll is counted, against its own shrine's count.
+            Assert.Equal("-----CC-----CC", chats);
+        }
     }
 }
