@@ -63,7 +63,7 @@ namespace ModDaDorrodor
             resourceName = executingAssembly.GetManifestResourceNames().Single(str => str.EndsWith(resourceName));
             using (Stream resource = executingAssembly.GetManifestResourceStream(resourceName))
             using (var reader = new BinaryReader(resource ?? throw new InvalidOperationException()))
-                return reader.ReadBytes(Convert.ToInt32(resource.Length.ToString()));
+                return reader.ReadBytes((int)resource.Length);
         }
 
         // The Awake() method is run at the very start when the game is initialized.
@@ -126,7 +126,7 @@ namespace ModDaDorrodor
                     var clayHeal = clayBody.healthComponent;
                     // The last body in list order under 30% wins, not the lowest. For example,
                     // 200/1000 = 0.2 qualifies.
-                    if ((float)(clayHeal.health / clayHeal.fullHealth) < 0.3)
+                    if (clayHeal.health / clayHeal.fullHealth < 0.3)
                     {
                         chosen = clayBody;
                     }
