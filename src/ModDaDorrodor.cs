@@ -101,8 +101,7 @@ namespace ModDaDorrodor
                 List<CharacterBody> ToRemove = new List<CharacterBody>();
                 foreach(var clayBody in Clays)
                 {
-                    var clayHeal = clayBody.healthComponent;
-                    if (! clayHeal.alive)
+                    if (! clayBody.healthComponent.alive)
                     {
                         ToRemove.Add(clayBody);
                     }
@@ -166,7 +165,7 @@ namespace ModDaDorrodor
 
 
                 }
-                else if (local_success_count != success_count)
+                else
                 {
                     // A stack adds at most one success, so the local copy stays in step.
                     success_count++;
