@@ -167,8 +167,6 @@ namespace ModDaDorrodor
                 }
                 else
                 {
-                    // A stack adds at most one success, so the local copy stays in step.
-                    success_count++;
                     fail_count = 0;
                 }
             };
